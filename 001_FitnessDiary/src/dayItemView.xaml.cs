@@ -5,7 +5,7 @@ using Windows.ApplicationModel.Resources;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Navigation;
-using WinRTXamlToolkit.Controls.DataVisualization;
+using Charting = WinRTXamlToolkit.Controls.DataVisualization.Charting;
 
 namespace FitnessDiary
 {

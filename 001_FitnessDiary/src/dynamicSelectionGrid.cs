@@ -250,7 +250,7 @@ namespace FitnessDiary
                         if (indexOfChild % 2 != 0)
                             ((Button)child).Tag = (tmp + 1).ToString();
 
-                        Grid.SetRow(child, tmp);
+                        Grid.SetRow((FrameworkElement)child, tmp);
                         iter++;
 
                         if (iter % 2 != 0)

@@ -129,6 +129,7 @@ namespace FitnessDiary
                 await msgbox.ShowAsync();
                 return;
             }
+            await App.DataModel.saveGoalDataAsync();
                 
             // Checking the radio raises its Checked event, which runs fullItemRadio_Click and
             // switches back to the dates view; nothing else here changes the visibility.
