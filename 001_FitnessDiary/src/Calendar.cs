@@ -94,8 +94,9 @@ namespace FitnessDiary
 
             //  Wyznaczanie dzisiejszej daty do wyroznienia
             int today = 0;
-            // Outside the current month, today stays 0, which matches no day.
-            if (DateTime.Now.Year == now.Year && DateTime.Now.Month == now.Month) today = now.Day;
+            // Outside the current month, today stays 0, which matches no day. now.Day may have
+            // been clamped by AddMonths, so today's day is taken from the clock.
+            if (DateTime.Now.Year == now.Year && DateTime.Now.Month == now.Month) today = DateTime.Now.Day;
 
             //Okreslanie wspolrzednych w poszczegoolnych komorkach
             for (int day = 1, row = startOfMonth, col = 0; day <= daysInMonth; day++)

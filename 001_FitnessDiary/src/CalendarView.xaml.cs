@@ -67,6 +67,8 @@ namespace FitnessDiary
             scaleUI();
             App.currentSettings.setBackground(mainGrid);
 
+            // the cached page keeps its handler from an earlier visit, so it is not added twice
+            mainGrid.SizeChanged -= mainGrid_SizeChanged;
             mainGrid.SizeChanged += mainGrid_SizeChanged;
         }
 

@@ -31,6 +31,8 @@ namespace FitnessDiary
 
         protected async override void OnNavigatedTo(NavigationEventArgs e)
         {
+            // the cached page keeps its handler from an earlier visit, so it is not added twice
+            mainGrid.SizeChanged -= mainGrid_SizeChanged;
             mainGrid.SizeChanged += mainGrid_SizeChanged;
             selectTypeComboBox.Width = App.width;
 

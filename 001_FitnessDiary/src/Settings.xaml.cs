@@ -252,8 +252,8 @@ namespace FitnessDiary
             {
                 // The goal data is loaded as soon as the file is picked, before OK; only the shown
                 // file name waits for OK to be saved.
-                await App.DataModel.getGoalDataFromFileAsync(dataProfileWP);
-                App.currentSettings._settings.profileFileName = dataProfileWP.Name;
+                if (await App.DataModel.getGoalDataFromFileAsync(dataProfileWP))
+                    App.currentSettings._settings.profileFileName = dataProfileWP.Name;
             }
         }
 
@@ -269,8 +269,8 @@ namespace FitnessDiary
 
             if (dataProfileWP != null)
             {
-                await App.DataModel.saveGoalDataToFileAsync(dataProfileWP);
-                App.currentSettings._settings.profileFileName = dataProfileWP.Name;
+                if (await App.DataModel.saveGoalDataToFileAsync(dataProfileWP))
+                    App.currentSettings._settings.profileFileName = dataProfileWP.Name;
             }
         }
 

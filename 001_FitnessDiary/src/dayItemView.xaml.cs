@@ -30,7 +30,7 @@ namespace FitnessDiary
             App.currentSettings.setBackground(this.mainGrid);
             dt.Tick += dt_Tick;
             // A 1 ms interval makes the timer tick as often as the dispatcher allows. dt_Tick only
-            // writes the fields while the stopwatch runs, so ticks after Stop change nothing.
+            // writes the fields while the stopwatch runs; Stop and leaving the page stop the timer.
             dt.Interval = new TimeSpan(0, 0, 0, 0, 1);
 
             tempGoal = App.DataModel.GetGoalByID(((HelperClasses.parameterHelper)e.Parameter).ID);
@@ -74,6 +74,13 @@ namespace FitnessDiary
             dateTextBlock.Text = dayDate.ToString("dd.MM.yyyy");
             titleTextBlock.Text = tempGoal.Name;
             descriptionTextBox.Text = tempGoal.Description;
+        }
+
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            // the timer stops with the page, so it does not keep firing and keep the page alive
+            dt.Stop();
+            dt.Tick -= dt_Tick;
         }
 
         private void scaleUI()
@@ -279,9 +286,10 @@ namespace FitnessDiary
                     break;
 
                 case DataModel.typeOfGoal.timeGoal:
-                    // The days argument is 0. Values beyond a field's normal range carry over; for
-                    // example, 90 minutes becomes 1 h 30 min.
-                    tempGoal.getPropertyByDateTime(dayDate).time = new TimeSpan(0, int.Parse(hoursTextBox.Text), int.Parse(minutesTextBox.Text), int.Parse(secondsTextBox.Text), int.Parse(milisecondsTextBox.Text));
+                    // The boxes take decimals, as textBox_TextChanged allows. Values beyond a field's
+                    // normal range carry over; for example, 90 minutes becomes 1 h 30 min and 1.5 hours
+                    // 1 h 30 min too.
+                    tempGoal.getPropertyByDateTime(dayDate).time = TimeSpan.FromHours(double.Parse(hoursTextBox.Text)) + TimeSpan.FromMinutes(double.Parse(minutesTextBox.Text)) + TimeSpan.FromSeconds(double.Parse(secondsTextBox.Text)) + TimeSpan.FromMilliseconds(double.Parse(milisecondsTextBox.Text));
                     tempGoal.getPropertyByDateTime(dayDate).note = timeNoteTextBox.Text;
                     timeGraphDataHandling(timeFromDatePicker.Date.DateTime, timeToDatePicker.Date.DateTime, (timeDataContext)this.DataContext);
                     await App.DataModel.saveGoalDataAsync();
@@ -573,6 +581,7 @@ namespace FitnessDiary
             if (sw.IsRunning)
             {
                 sw.Stop();
+                dt.Stop();
             }
         }
 

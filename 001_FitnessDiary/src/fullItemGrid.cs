@@ -366,9 +366,10 @@ namespace FitnessDiary
             // data.
             await App.DataModel.saveGoalDataAsync();
             itemGridInit();
-            // The grid is a new object after rebuilding, so listeners must be told to pick up the
-            // replacement.
+            // Both grids are new objects after rebuilding, so listeners must be told to pick up
+            // the replacements.
             NotifyPropertyChanged("itemGrid");
+            NotifyPropertyChanged("addGrid");
         }
 
         public void checkAllCheckBoxes()

@@ -18,7 +18,7 @@ namespace FitnessDiary.Tests
         // Goals as DataSource.compileWeekDays builds them: one entry per planned day.
         static Goal BoolGoal()
         {
-            var goal = new Goal(typeOfGoal.boolGoal) { ID = 0, Name = "Stretch", Description = "every morning", Type = typeOfGoal.boolGoal };
+            var goal = new Goal(typeOfGoal.boolGoal) { ID = 0, Name = "Stretch", Description = "every morning" };
             goal.boolGoalList.Add(new boolGoal(Monday, false));
             goal.boolGoalList.Add(new boolGoal(Wednesday, false));
             return goal;
@@ -26,7 +26,7 @@ namespace FitnessDiary.Tests
 
         static Goal NumberGoal()
         {
-            var goal = new Goal(typeOfGoal.numberGoal) { ID = 1, Name = "Run", Description = "km", Type = typeOfGoal.numberGoal };
+            var goal = new Goal(typeOfGoal.numberGoal) { ID = 1, Name = "Run", Description = "km" };
             goal.numberGoalList.Add(new numberGoal(Monday, 0.0));
             goal.numberGoalList.Add(new numberGoal(Wednesday, 0.0));
             return goal;
@@ -34,7 +34,7 @@ namespace FitnessDiary.Tests
 
         static Goal TimeGoal()
         {
-            var goal = new Goal(typeOfGoal.timeGoal) { ID = 2, Name = "Swim", Description = "No description", Type = typeOfGoal.timeGoal };
+            var goal = new Goal(typeOfGoal.timeGoal) { ID = 2, Name = "Swim", Description = "No description" };
             goal.timeGoalList.Add(new timeGoal(Monday, TimeSpan.Zero));
             goal.timeGoalList.Add(new timeGoal(Wednesday, TimeSpan.Zero));
             return goal;
@@ -85,6 +85,8 @@ namespace FitnessDiary.Tests
             var read = (ObservableCollection<Goal>)serializer.ReadObject(stream);
 
             Assert.Equal(3, read.Count);
+            // each goal keeps the type it was made with
+            Assert.Equal(new[] { typeOfGoal.boolGoal, typeOfGoal.numberGoal, typeOfGoal.timeGoal }, read.Select(x => x.Type));
             for (int i = 0; i < 3; i++)
             {
                 Assert.Equal(goals[i].ID, read[i].ID);

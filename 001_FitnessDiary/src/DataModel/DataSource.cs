@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using System.Runtime.Serialization.Json;
@@ -24,6 +25,11 @@ namespace FitnessDiary.DataModel
         private ObservableCollection<Goal> _goals;
         // set filename
         private const string fileName = "default.json";
+        // set once the file has been read, or found missing on a first run; until then no save
+        // writes over it
+        private bool dataLoaded;
+        // one save at a time, so two saves never open the file together
+        private readonly SemaphoreSlim saveLock = new SemaphoreSlim(1, 1);
 
         // implementation of interface INotifyPropertyChanged
         public event PropertyChangedEventHandler PropertyChanged;
@@ -53,7 +59,7 @@ namespace FitnessDiary.DataModel
         {
             // Wait for the data to be loaded
             await ensureDataLoaded();
-            // The returned instance is replaced on the next load or import.
+            // The returned instance is replaced only on an import.
             return _goals;
         }
 
@@ -63,9 +69,10 @@ namespace FitnessDiary.DataModel
         /// <returns></returns>
         private async Task ensureDataLoaded()
         {
-            // Every call rereads the file and replaces _goals with a new collection. A collection
-            // returned by an earlier call is no longer the one that later adds and removes change.
-            await getGoalDataAsync();
+            // The file is read once, so later calls keep the same collection and its unsaved
+            // changes.
+            if (!dataLoaded)
+                await getGoalDataAsync();
         }
 
         /// <summary>
@@ -77,8 +84,7 @@ namespace FitnessDiary.DataModel
             // parses from .json to .cs
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(ObservableCollection<Goal>));
 
-            // A missing file, unreadable JSON or any other failure leaves an empty collection
-            // instead of throwing, so a first run starts with no goals.
+            // A missing file leaves an empty collection, so a first run starts with no goals.
             try
             {
                 // Open the file.
@@ -92,12 +98,18 @@ namespace FitnessDiary.DataModel
                         _goals = new ObservableCollection<Goal>();
                     }
                 }
+                dataLoaded = true;
             }
-            // if collection can't be loaded create empty one
+            // if there is no file yet create empty collection
+            catch (FileNotFoundException)
+            {
+                _goals = new ObservableCollection<Goal>();
+                dataLoaded = true;
+            }
+            // An unreadable or locked file is kept as it is: the goals stay as they were, and the
+            // next call reads it again.
             catch (Exception)
             {
-                // Any earlier in-memory goals are dropped here too, not merged.
-                _goals = new ObservableCollection<Goal>();
             }
         }
 
@@ -105,14 +117,13 @@ namespace FitnessDiary.DataModel
         /// Loads all goals from a .json file.
         /// </summary>
         /// <param name="file">File, to load goals</param>
-        /// <returns></returns>
-        public async Task getGoalDataFromFileAsync(StorageFile file)
+        /// <returns>False if the file could not be read; the current goals are kept then</returns>
+        public async Task<bool> getGoalDataFromFileAsync(StorageFile file)
         {
             // parses from .json to .cs
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(ObservableCollection<Goal>));
 
-            // On any failure the current goals are replaced by an empty collection rather than
-            // kept, and nothing is saved.
+            // On a failure to read, the current goals are kept and nothing is saved.
             try
             {
                 // Open the file.
@@ -120,6 +131,8 @@ namespace FitnessDiary.DataModel
                 {
                     // Read the collection from the file.
                         _goals = (ObservableCollection<Goal>)serializer.ReadObject(stream);
+                    // the imported goals replace the saved ones
+                    dataLoaded = true;
                     // added so the program saves the data to its simple time storage
                     await saveGoalDataAsync();
                     // Without this, a file holding a JSON null would leave _goals null for later
@@ -130,11 +143,12 @@ namespace FitnessDiary.DataModel
                     }
                 }
             }
-            // if collection couldn't be loaded create empty one
+            // the collection couldn't be loaded
             catch
             {
-                _goals = new ObservableCollection<Goal>();
+                return false;
             }
+            return true;
         }
 
         /// <summary>
@@ -217,23 +231,35 @@ namespace FitnessDiary.DataModel
         /// <returns></returns>
         public async Task saveGoalDataAsync()
         {
+            // a file that could not be read is not written over
+            if (!dataLoaded) return;
+
             // parses from .cs to json
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(ObservableCollection<Goal>));
 
-            // Open the file.
-            using (Stream stream = await ApplicationData.Current.LocalFolder.OpenStreamForWriteAsync(fileName, CreationCollisionOption.ReplaceExisting))
+            // waits for a save that is still writing
+            await saveLock.WaitAsync();
+            try
             {
-                // Write the collection to the file.
-                try
+                // Open the file.
+                using (Stream stream = await ApplicationData.Current.LocalFolder.OpenStreamForWriteAsync(fileName, CreationCollisionOption.ReplaceExisting))
                 {
-                    // The file was already emptied by ReplaceExisting when opened. A failed write
-                    // is ignored, so the file may be left empty or partly written.
-                    serializer.WriteObject(stream, _goals);
-                }
-                catch
-                {
+                    // Write the collection to the file.
+                    try
+                    {
+                        // The file was already emptied by ReplaceExisting when opened. A failed write
+                        // is ignored, so the file may be left empty or partly written.
+                        serializer.WriteObject(stream, _goals);
+                    }
+                    catch
+                    {
 
+                    }
                 }
+            }
+            finally
+            {
+                saveLock.Release();
             }
         }
 
@@ -241,13 +267,12 @@ namespace FitnessDiary.DataModel
         /// Saves goal into .json file.
         /// </summary>
         /// <param name="file">File to save goals into</param>
-        /// <returns></returns>
-        public async Task saveGoalDataToFileAsync(StorageFile file)
+        /// <returns>False if the file could not be opened or written</returns>
+        public async Task<bool> saveGoalDataToFileAsync(StorageFile file)
         {
             // parses from .cs to json
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(ObservableCollection<Goal>));
 
-            // Any failure to open or write the chosen file is ignored, and the caller is not told.
             try
             {
                 // Open the file.
@@ -261,7 +286,9 @@ namespace FitnessDiary.DataModel
             }
             catch
             {
+                return false;
             }
+            return true;
         }
 
         /// <summary>

@@ -92,6 +92,7 @@ namespace FitnessDiary.DataModel
         // Constructor based on type
         public Goal(typeOfGoal type)
         {
+            Type = type;
             // Only the list matching the type is created; the other two stay null, so using them
             // throws.
             if (type == typeOfGoal.boolGoal)
