@@ -287,8 +287,8 @@ namespace FitnessDiary
 
                 case DataModel.typeOfGoal.timeGoal:
                     // The boxes take decimals, as textBox_TextChanged allows. Values beyond a field's
-                    // normal range carry over; for example, 90 minutes becomes 1 h 30 min and 1.5 hours
-                    // 1 h 30 min too.
+                    // normal range carry over; for example, 90 minutes and 1.5 hours both become
+                    // 1 h 30 min.
                     tempGoal.getPropertyByDateTime(dayDate).time = TimeSpan.FromHours(double.Parse(hoursTextBox.Text)) + TimeSpan.FromMinutes(double.Parse(minutesTextBox.Text)) + TimeSpan.FromSeconds(double.Parse(secondsTextBox.Text)) + TimeSpan.FromMilliseconds(double.Parse(milisecondsTextBox.Text));
                     tempGoal.getPropertyByDateTime(dayDate).note = timeNoteTextBox.Text;
                     timeGraphDataHandling(timeFromDatePicker.Date.DateTime, timeToDatePicker.Date.DateTime, (timeDataContext)this.DataContext);
