@@ -87,9 +87,9 @@ namespace FitnessDiary
             //Tworzenie kolumn
             for (int i = 0; i < 7; i++)
             {
-                ColumnDefinition addCL = new ColumnDefinition();
-                addCL.Width = new GridLength(colSize);
-                calendarGrid.ColumnDefinitions.Add(addCL);
+                ColumnDefinition colCL = new ColumnDefinition();
+                colCL.Width = new GridLength(colSize);
+                calendarGrid.ColumnDefinitions.Add(colCL);
             }
 
             //  Wyznaczanie dzisiejszej daty do wyroznienia
@@ -99,13 +99,11 @@ namespace FitnessDiary
             if (DateTime.Now.Year == now.Year && DateTime.Now.Month == now.Month) today = DateTime.Now.Day;
 
             //Okreslanie wspolrzednych w poszczegoolnych komorkach
-            for (int day = 1, row = startOfMonth, col = 0; day <= daysInMonth; day++)
+            for (int day = 1, col = startOfMonth, row = 0; day <= daysInMonth; day++)
             {
                 TextBlock t = new TextBlock();
-                // In this loop, row walks the seven columns and col walks the grid rows, so the
-                // arguments are set accordingly.
-                Grid.SetColumn(t, row);
-                Grid.SetRow(t, col);
+                Grid.SetColumn(t, col);
+                Grid.SetRow(t, row);
                 t.Text = day.ToString();
                 t.FontSize = 30;
                 t.HorizontalAlignment = Windows.UI.Xaml.HorizontalAlignment.Center;
@@ -115,8 +113,8 @@ namespace FitnessDiary
                 // The button sits over the day number. At opacity 0 it stays invisible but still
                 // clickable, and only today shows at 0.8.
                 Button b = new Button();
-                Grid.SetColumn(b, row);
-                Grid.SetRow(b, col);
+                Grid.SetColumn(b, col);
+                Grid.SetRow(b, row);
                 if (day == today) b.Opacity = 0.8;
                 else b.Opacity = 0;
                 b.MinHeight = height;
@@ -129,15 +127,13 @@ namespace FitnessDiary
                 calendarGrid.Children.Add(b);
 
                 // After the seventh column the next day starts a new grid row.
-                if (row == 6)
+                if (col == 6)
                 {
-                    row = 0;
-                    col++;
+                    col = 0;
+                    row++;
                 }
-                else row++;
+                else col++;
             }
-
-            calendarGrid = calendarGrid;
 
             //Tworzenie nazwy miesiaca i roku
             var resourceLoader = ResourceLoader.GetForCurrentView();
