@@ -12,7 +12,6 @@ using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Navigation;
 using FitnessDiary.DataModel;
 using Windows.ApplicationModel.Resources;
-using Windows.UI.Popups;
 
 namespace FitnessDiary
 {
@@ -90,7 +89,7 @@ namespace FitnessDiary
             Frame rootFrame = Window.Current.Content as Frame;
             // Going back happens only when the page is hosted in a Frame that has history;
             // otherwise nothing happens.
-            if (rootFrame != null && rootFrame.CanGoBack && rootFrame.CanGoBack)
+            if (rootFrame != null && rootFrame.CanGoBack)
             {
                 rootFrame.GoBack();
             }

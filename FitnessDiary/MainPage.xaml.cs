@@ -53,7 +53,7 @@ namespace FitnessDiary
                 dayDate = (DateTime)e.Parameter;
 
                 goals = App.DataModel.GetGoalsByDate(dayDate);
-                dayTextBlock.Text = ((DateTime)e.Parameter).ToString("dd.MM.yyyy");
+                dayTextBlock.Text = dayDate.ToString("dd.MM.yyyy");
             }
 
 

@@ -94,17 +94,13 @@ namespace FitnessDiary
             RowDefinition tempRow = new RowDefinition();
             CheckBox tempCh = new CheckBox();
             Button tempBut = new Button();
-            Button tempBut2 = new Button();
             TextBlock text = new TextBlock();
-            TextBlock text2 = new TextBlock();
             switch (item.Type)
             {
                 case typeOfGoal.boolGoal:
-                    var tempQuer1 = item.boolGoalList;
-                    var tempList1 = new List<boolGoal>(tempQuer1);
                     // Sorting by date must happen before the rows are built, since each button and
                     // checkbox stores its index into this sorted list.
-                    item.boolGoalList = new List<boolGoal>(tempList1.OrderBy(x => x.dayDate));
+                    item.boolGoalList = new List<boolGoal>(item.boolGoalList.OrderBy(x => x.dayDate));
 
                     for (int i = 0; i < item.boolGoalList.Count; i++)
                     {
@@ -135,7 +131,7 @@ namespace FitnessDiary
                         text.Margin = new Thickness(10,0,0,0);
                         tempBut.Content = text;
                         tempBut.Margin = new Thickness(10);
-                        tempBut.Click += TempButton_Click;
+                        tempBut.Click += dateButton_Click;
                         tempBut.Tag = i;
                         Grid.SetColumn(tempBut, 1);
                         Grid.SetRow(tempBut, i);
@@ -143,9 +139,7 @@ namespace FitnessDiary
                     }
                     break;
                 case typeOfGoal.numberGoal:
-                    var tempQuer2 = item.numberGoalList;
-                    var tempList2 = new List<numberGoal>(tempQuer2);
-                    item.numberGoalList = new List<numberGoal>(tempList2.OrderBy(x => x.dayDate));
+                    item.numberGoalList = new List<numberGoal>(item.numberGoalList.OrderBy(x => x.dayDate));
 
                     for (int i = 0; i < item.numberGoalList.Count; i++)
                     {
@@ -171,7 +165,7 @@ namespace FitnessDiary
                         text.Margin = new Thickness(10, 0, 0, 0);
                         tempBut.Content = text;
                         tempBut.Margin = new Thickness(10);
-                        tempBut.Click += TempButton_Click;
+                        tempBut.Click += dateButton_Click;
                         tempBut.Tag = i;
                         Grid.SetColumn(tempBut, 1);
                         Grid.SetRow(tempBut, i);
@@ -179,9 +173,7 @@ namespace FitnessDiary
                     }
                     break;
                 case typeOfGoal.timeGoal:
-                    var tempQuer3 = item.timeGoalList;
-                    var tempList3 = new List<timeGoal>(tempQuer3);
-                    item.timeGoalList = new List<timeGoal>(tempList3.OrderBy(x => x.dayDate));
+                    item.timeGoalList = new List<timeGoal>(item.timeGoalList.OrderBy(x => x.dayDate));
 
                     for (int i = 0; i < item.timeGoalList.Count; i++)
                     {
@@ -207,7 +199,7 @@ namespace FitnessDiary
                         text.Margin = new Thickness(10, 0, 0, 0);
                         tempBut.Content = text;
                         tempBut.Margin = new Thickness(10);
-                        tempBut.Click += TempButton_Click;
+                        tempBut.Click += dateButton_Click;
                         tempBut.Tag = i;
                         Grid.SetColumn(tempBut, 1);
                         Grid.SetRow(tempBut, i);
@@ -243,7 +235,7 @@ namespace FitnessDiary
         /// <summary>
         /// If clicked, navigate to individual item
         /// </summary>
-        private void TempButton_Click(Object sender, RoutedEventArgs e)
+        private void dateButton_Click(Object sender, RoutedEventArgs e)
         {
             // The tag is the row's position in the date-sorted list, so this lookup is valid only
             // while the list keeps the order it had when the grid was built.

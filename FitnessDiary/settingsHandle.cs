@@ -92,7 +92,7 @@ namespace FitnessDiary
 
         public void setBackground(Grid grid)
         {
-            grid.Background = _settings.background as Brush;
+            grid.Background = _settings.background;
         }
 
         public class Settings

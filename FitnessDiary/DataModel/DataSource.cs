@@ -332,7 +332,7 @@ namespace FitnessDiary.DataModel
                         {
                             // because the goals are sorted by date the var has to be in the list or not
                             // try to find as boolGoal
-                            boolGoal tempGoalsetting = goal.boolGoalList.Single(x => x.dayDate.Equals(day));
+                            goal.boolGoalList.Single(x => x.dayDate.Equals(day));
                             // if it exists add
                             _goalByDate.Add(goal);
                         }
@@ -347,7 +347,7 @@ namespace FitnessDiary.DataModel
                         try
                         {
                             // Same rule as for bool goals: exactly one entry must match day.
-                            numberGoal tempGoalsetting = goal.numberGoalList.Single(x => x.dayDate.Equals(day));
+                            goal.numberGoalList.Single(x => x.dayDate.Equals(day));
                             _goalByDate.Add(goal);
                         }
                         catch (InvalidOperationException)
@@ -360,7 +360,7 @@ namespace FitnessDiary.DataModel
                         try
                         {
                             // Same rule as for bool goals: exactly one entry must match day.
-                            timeGoal tempGoalsetting = goal.timeGoalList.Single(x => x.dayDate.Equals(day));
+                            goal.timeGoalList.Single(x => x.dayDate.Equals(day));
                             _goalByDate.Add(goal);
                         }
                         catch (InvalidOperationException)
@@ -493,10 +493,9 @@ namespace FitnessDiary.DataModel
         /// <returns>Goal by ID</returns>
         public Goal GetGoalByID(int id)
         {
-            Goal temp = _goals.Single(x => x.ID == id);
             // Throws InvalidOperationException when the ID is missing or appears more than once in
             // the loaded collection.
-            return temp;
+            return _goals.Single(x => x.ID == id);
         }
 
         /// <summary>

@@ -109,8 +109,7 @@ namespace FitnessDiary.DataModel
         {
             // Single throws when no entry or more than one entry matches, and DateTime equality
             // compares ticks, so the date must match exactly, time of day included.
-            boolGoal item = boolGoalList.Single(x => x.dayDate == date);
-            return item;
+            return boolGoalList.Single(x => x.dayDate == date);
         }
 
         /// <summary>
@@ -118,8 +117,7 @@ namespace FitnessDiary.DataModel
         /// </summary>
         public numberGoal getPropertyByDateNumber(DateTime date)
         {
-            numberGoal item = numberGoalList.Single(x => x.dayDate == date);
-            return item;
+            return numberGoalList.Single(x => x.dayDate == date);
         }
 
         /// <summary>
@@ -127,8 +125,7 @@ namespace FitnessDiary.DataModel
         /// </summary>
         public timeGoal getPropertyByDateTime(DateTime date)
         {
-            timeGoal item = timeGoalList.Single(x => x.dayDate == date);
-            return item;
+            return timeGoalList.Single(x => x.dayDate == date);
         }
     }
 
