@@ -124,8 +124,7 @@ namespace FitnessDiary
             // 3 children give row 1. The add button is removed here and added again below the new
             // row.
             int indexAdd = selectionGrid.Children.Count - 1;
-            double count = selectionGrid.Children.Count / 2;
-            int trueCount = (int)Math.Ceiling(count);
+            int newRow = selectionGrid.Children.Count / 2;
             selectionGrid.Children.RemoveAt(indexAdd);
 
             var row = new RowDefinition();
@@ -147,7 +146,7 @@ namespace FitnessDiary
             picker.Height = 50;
 
             Grid.SetColumn(picker, 0);
-            Grid.SetRow(picker, trueCount);
+            Grid.SetRow(picker, newRow);
             selectionGrid.Children.Add(picker);
 
             var removeButton = new Button();
@@ -159,11 +158,11 @@ namespace FitnessDiary
             removeButton.Margin = new Thickness(10, 0, 10, 0);
             removeButton.VerticalAlignment = VerticalAlignment.Center;
             removeButton.HorizontalAlignment = HorizontalAlignment.Center;
-            // Tag is the 1-based row number, so the button at row trueCount gets trueCount + 1.
-            removeButton.Tag = (trueCount + 1).ToString();
+            // Tag is the 1-based row number, so the button at row newRow gets newRow + 1.
+            removeButton.Tag = (newRow + 1).ToString();
             removeButton.Click += new RoutedEventHandler(deleteButton_Click);
             Grid.SetColumn(removeButton, 1);
-            Grid.SetRow(removeButton, trueCount);
+            Grid.SetRow(removeButton, newRow);
             selectionGrid.Children.Add(removeButton);
 
             var addButton = new Button();
@@ -177,7 +176,7 @@ namespace FitnessDiary
             addButton.HorizontalAlignment = HorizontalAlignment.Center;
             addButton.Click += new RoutedEventHandler(addButton_Click);
             Grid.SetColumn(addButton, 1);
-            Grid.SetRow(addButton, trueCount + 1);
+            Grid.SetRow(addButton, newRow + 1);
             selectionGrid.Children.Add(addButton);
 
             NotifyPropertyChanged("selectionGrid");
@@ -211,19 +210,19 @@ namespace FitnessDiary
 
                 selectionGrid.RowDefinitions.RemoveAt(index);
 
-                Button backButton = new Button();
-                TextBlock backButtonTextBlock = new TextBlock();
-                backButtonTextBlock.Text = loader.GetString("addDate");
-                backButtonTextBlock.TextAlignment = TextAlignment.Justify;
-                backButton.Content = backButtonTextBlock;
-                backButton.Height = 55;
-                backButton.Margin = new Thickness(10, 0, 10, 0);
-                backButton.VerticalAlignment = VerticalAlignment.Center;
-                backButton.HorizontalAlignment = HorizontalAlignment.Center;
-                backButton.Click += new RoutedEventHandler(addButton_Click);
-                Grid.SetColumn(backButton, 1);
-                Grid.SetRow(backButton, index - 1);
-                selectionGrid.Children.Add(backButton);
+                Button addDateButton = new Button();
+                TextBlock addDateButtonText = new TextBlock();
+                addDateButtonText.Text = loader.GetString("addDate");
+                addDateButtonText.TextAlignment = TextAlignment.Justify;
+                addDateButton.Content = addDateButtonText;
+                addDateButton.Height = 55;
+                addDateButton.Margin = new Thickness(10, 0, 10, 0);
+                addDateButton.VerticalAlignment = VerticalAlignment.Center;
+                addDateButton.HorizontalAlignment = HorizontalAlignment.Center;
+                addDateButton.Click += new RoutedEventHandler(addButton_Click);
+                Grid.SetColumn(addDateButton, 1);
+                Grid.SetRow(addDateButton, index - 1);
+                selectionGrid.Children.Add(addDateButton);
 
                 // The removed last row took the latest default date, so the next added row reuses
                 // it.
@@ -234,13 +233,13 @@ namespace FitnessDiary
                 selectionGrid.Children.RemoveAt(index * 2 - 1);
                 selectionGrid.Children.RemoveAt(index * 2 - 2);
 
-                int tmp = index - 1;
+                int row = index - 1;
                 int iter = 1;
 
                 // The rows after the removed one move up one row. From index*2-2 onward every
                 // child gets its new row, and each odd-indexed remove button gets a tag of its new
-                // row plus one. tmp goes up once per picker/remove pair, so the trailing add
-                // button ends in row tmp.
+                // row plus one. row goes up once per picker/remove pair, so the trailing add
+                // button ends in that row.
                 foreach (var child in selectionGrid.Children)
                 {
                     int indexOfChild = selectionGrid.Children.IndexOf(child);
@@ -248,18 +247,18 @@ namespace FitnessDiary
                     {
                         
                         if (indexOfChild % 2 != 0)
-                            ((Button)child).Tag = (tmp + 1).ToString();
+                            ((Button)child).Tag = (row + 1).ToString();
 
-                        Grid.SetRow((FrameworkElement)child, tmp);
+                        Grid.SetRow((FrameworkElement)child, row);
                         iter++;
 
                         if (iter % 2 != 0)
-                            tmp++;
+                            row++;
                     }
                 }
 
-                // Every row is 55 high, so dropping row tmp just shortens the grid by one row.
-                selectionGrid.RowDefinitions.RemoveAt(tmp);
+                // Every row is 55 high, so dropping that row just shortens the grid by one row.
+                selectionGrid.RowDefinitions.RemoveAt(row);
             }
 
 
