@@ -25,8 +25,6 @@ namespace FitnessDiary
     {
         List<Image> defaultBackgroundImages;
 
-        Windows.ApplicationModel.Core.CoreApplicationView view;
-
         // profile file
         StorageFile dataProfileWP;
 
@@ -164,8 +162,6 @@ namespace FitnessDiary
 
         private async void chooseCustomBackgroundButton_Click(object sender, RoutedEventArgs e)
         {
-            view = Windows.ApplicationModel.Core.CoreApplication.GetCurrentView();
-
             var filePicker = new Windows.Storage.Pickers.FileOpenPicker();
             filePicker.SuggestedStartLocation = PickerLocationId.PicturesLibrary;
             filePicker.ViewMode = PickerViewMode.Thumbnail;
@@ -187,20 +183,19 @@ namespace FitnessDiary
                     // the new copy gets N+1 and the file before the current one (N-1) is removed.
                     // Example: current "///local/3.jpg" deletes 2.jpg and writes 4.jpg, leaving
                     // 3.jpg and 4.jpg on disk.
-                    int currentUsingSerialCode = Int32.Parse(App.currentSettings._settings.imageSource.Replace("///local/", "").Replace(".jpg", ""));
-                    if (currentUsingSerialCode > 1)
+                    int currentImageNumber = Int32.Parse(App.currentSettings._settings.imageSource.Replace("///local/", "").Replace(".jpg", ""));
+                    if (currentImageNumber > 1)
                     {
                         // Only N-1 is deleted; the current file N is kept because the saved
                         // settings still point at it until OK is pressed.
-                        StorageFile toDelete = await ApplicationData.Current.LocalFolder.GetFileAsync((currentUsingSerialCode - 1).ToString() + ".jpg");
+                        StorageFile toDelete = await ApplicationData.Current.LocalFolder.GetFileAsync((currentImageNumber - 1).ToString() + ".jpg");
                         await toDelete.DeleteAsync();
-                        toDelete = null;
                     }
                     // A fresh name each time means the new URI differs from the current one, so
                     // the image is not served from a cached bitmap of the old file.
-                    imageFileWP = await imageFileWP.CopyAsync(ApplicationData.Current.LocalFolder, (currentUsingSerialCode + 1).ToString() + ".jpg", NameCollisionOption.ReplaceExisting);
+                    imageFileWP = await imageFileWP.CopyAsync(ApplicationData.Current.LocalFolder, (currentImageNumber + 1).ToString() + ".jpg", NameCollisionOption.ReplaceExisting);
 
-                    customImageSourceString = "///local/" + (currentUsingSerialCode + 1).ToString() + ".jpg";
+                    customImageSourceString = "///local/" + (currentImageNumber + 1).ToString() + ".jpg";
                 }
                 else
                 {
@@ -239,8 +234,6 @@ namespace FitnessDiary
 
         private async void loadProfileFileButton_Click(object sender, RoutedEventArgs e)
         {
-            view = Windows.ApplicationModel.Core.CoreApplication.GetCurrentView();
-
             var filePicker = new Windows.Storage.Pickers.FileOpenPicker();
             filePicker.SuggestedStartLocation = PickerLocationId.DocumentsLibrary;
             filePicker.ViewMode = PickerViewMode.Thumbnail;
@@ -259,8 +252,6 @@ namespace FitnessDiary
 
         private async void saveProfileFileButton_Click(object sender, RoutedEventArgs e)
         {
-            view = Windows.ApplicationModel.Core.CoreApplication.GetCurrentView();
-
             var filePicker = new Windows.Storage.Pickers.FileSavePicker();
             filePicker.SuggestedStartLocation = PickerLocationId.DocumentsLibrary;
             filePicker.FileTypeChoices.Add("Json", new List<string>() { ".json" });
