@@ -60,11 +60,11 @@ namespace FitnessDiary
                 case DataModel.typeOfGoal.timeGoal:
                     // The time fields are filled from the stored value before the chart is built,
                     // so the stopwatch boxes start at the saved time.
-                    TimeSpan x = tempGoal.getPropertyByDateTime(dayDate).time;
-                    hoursTextBox.Text = x.Hours.ToString();
-                    minutesTextBox.Text = x.Minutes.ToString();
-                    secondsTextBox.Text = x.Seconds.ToString();
-                    milisecondsTextBox.Text = x.Milliseconds.ToString();
+                    TimeSpan savedTime = tempGoal.getPropertyByDateTime(dayDate).time;
+                    hoursTextBox.Text = savedTime.Hours.ToString();
+                    minutesTextBox.Text = savedTime.Minutes.ToString();
+                    secondsTextBox.Text = savedTime.Seconds.ToString();
+                    milisecondsTextBox.Text = savedTime.Milliseconds.ToString();
                     timeGraphDataHandling(tempGoal.timeGoalList[0].dayDate, dayDate);
                     break;
             }
@@ -213,7 +213,7 @@ namespace FitnessDiary
 
             foreach (DataModel.timeGoal x in fullTimeGoalList)
             {
-                if (x.dayDate >= from && x.dayDate <= to && x.time > new TimeSpan(0, 0, 0))
+                if (x.dayDate >= from && x.dayDate <= to && x.time > TimeSpan.Zero)
                 {
                     timeChartList.Add(x);
                 }

@@ -351,7 +351,7 @@ namespace FitnessDiary
                             {
                                 var date = ((DatePicker)child).Date;
                                 check.Add(date);
-                                t = new DataModel.timeGoal(date.DateTime, new TimeSpan(0, 0, 0));
+                                t = new DataModel.timeGoal(date.DateTime, TimeSpan.Zero);
                                 timeList.Add(t);
 
                                 if (check.Count > 731)
@@ -472,7 +472,7 @@ namespace FitnessDiary
                             {
                                 var date = ((DatePicker)child).Date;
                                 check.Add(date);
-                                t = new DataModel.timeGoal(date.DateTime, new TimeSpan(0, 0, 0));
+                                t = new DataModel.timeGoal(date.DateTime, TimeSpan.Zero);
                                 timeList.Add(t);
 
                                 if (check.Count > 731)

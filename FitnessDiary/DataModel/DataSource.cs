@@ -470,7 +470,7 @@ namespace FitnessDiary.DataModel
                         if (days[(int)from.DayOfWeek])
                         {
                             // adds time goal to list
-                            timedays.Add(new timeGoal(from.DateTime, new TimeSpan(0, 0, 0)));
+                            timedays.Add(new timeGoal(from.DateTime, TimeSpan.Zero));
                             // Same cap as for bool goals. Each day starts at a zero duration.
                             iterate++;
                         }
